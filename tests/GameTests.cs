@@ -174,6 +174,7 @@ namespace Tests
 			stage.Run( "click Skip" );
 			stage.Run( "result lose" );
 			stage.Run( "click Retry" );
+			Engine.Reset( );
 			new Stage( );
 			Assert.NotNull( Stage.Find( "UIInGame" ) );
 		}
