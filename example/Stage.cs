@@ -174,7 +174,8 @@ namespace Example
 			string[] words = line.Split( ' ', StringSplitOptions.RemoveEmptyEntries );
 			float n = 0;
 			float.TryParse( words.Length > 1 ? words[words.Length - 1] : string.Empty, NumberStyles.Float, CultureInfo.InvariantCulture, out n );
-			BETurret tower = n >= 1 && n <= Towers( ).Count ? Towers( )[( int )n - 1] : null;
+			List<BETurret> towers = Towers( );
+			BETurret tower = n >= 1 && n <= towers.Count ? towers[( int )n - 1] : null;
 			string look = string.Empty;
 
 			if( tower == null && ( line.StartsWith( "select" ) || line.StartsWith( "bar" ) || line.StartsWith( "follow" ) ) )
