@@ -174,9 +174,22 @@ namespace UnityEngine
 		{
 			obj.destroyed = true;
 			if( obj is GameObject )
+			{
 				( ( GameObject )obj ).transform.SetParent( null );
+				Forget( ( GameObject )obj );
+			}
 			else
 				( ( Component )obj ).gameObject.components.Remove( ( Component )obj );
+		}
+
+		/// <summary>
+		/// The frame loop no longer walks a destroyed object or its children.
+		/// </summary>
+		static void Forget( GameObject go )
+		{
+			Engine.Objects.Remove( go );
+			foreach( Transform child in go.transform )
+				Forget( child.gameObject );
 		}
 	}
 
