@@ -225,6 +225,7 @@ namespace Tests
 
 			stage.Run( "option" );
 			Assert.Contains( "  load level Stage\n", stage.Run( "click Menu" ) );
+			Assert.Equal( 1, Time.timeScale );
 		}
 
 		[Fact]

@@ -60,6 +60,8 @@ namespace BE
 		public void OnButtonMenu( )
 		{
 			BEAudioManager.SoundPlay( 6 );
+			// The pause set in _Show would carry over into the loaded scene.
+			Time.timeScale = 1;
 			Application.LoadLevel( "Stage" );
 		}
 		
