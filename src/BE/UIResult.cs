@@ -36,8 +36,8 @@ namespace BE
 		{
 			BEAudioManager.SoundPlay( 6 );
 			// Retry reloads the current scene id.
-			Int32 nextSceneID = (Int32)BESetting.ActiveSceneID;
-			LoadLevel( nextSceneID );
+			Int32 sceneID = BESetting.ActiveSceneID;
+			LoadLevel( sceneID );
 		}
 	
 		public void OnButtonNext( )
