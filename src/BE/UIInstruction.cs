@@ -40,7 +40,7 @@ namespace BE
 		{
 			Stage = stage;
 			for( int i = 0; i < MaxImages; ++i )
-				images[i].SetActive( Stage == i ? true : false );
+				images[i].SetActive( Stage == i );
 
 			// Pages 0 and 1 offer Skip and Next, and the last page only offers Got It, so Next
 			// never goes past page 2.

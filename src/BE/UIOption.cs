@@ -31,8 +31,8 @@ namespace BE
 		{
 			// The toggles mean muted: isOn when the saved volume is 0. They are refreshed on every
 			// open.
-			uiMusicToggle.isOn = BESetting.MusicVolume != 0 ? false : true;
-			uiSoundToggle.isOn = BESetting.SoundVolume != 0 ? false : true;
+			uiMusicToggle.isOn = BESetting.MusicVolume == 0;
+			uiSoundToggle.isOn = BESetting.SoundVolume == 0;
 		}
 
 		public void MusicToggled( bool value )

@@ -97,7 +97,7 @@ namespace BE
                     Int32 nextSceneID = BESetting.ActiveSceneID + 1;
                     SceneType scene = TDDatabase.GetScene( nextSceneID );
                     // Next is hidden after the last scene.
-                    ButtonNext.SetActive( scene != null ? true : false );
+                    ButtonNext.SetActive( scene != null );
 				}
 				
 				int star = 0;
