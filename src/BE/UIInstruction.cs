@@ -9,7 +9,7 @@ namespace BE
 	{
 		const int MaxImages = 3;
 		static UIInstruction instance;
-		int Stage = 0;
+		int Page = 0;
 		public GameObject[]	images;
 
 		public GameObject	ButtonSkip;
@@ -36,27 +36,27 @@ namespace BE
 		{
 		}
 
-		void SetStage( int stage )
+		void SetPage( int page )
 		{
-			Stage = stage;
+			Page = page;
 			for( int i = 0; i < MaxImages; ++i )
-				images[i].SetActive( Stage == i );
+				images[i].SetActive( Page == i );
 
 			// Pages 0 and 1 offer Skip and Next, and the last page only offers Got It, so Next
 			// never goes past page 2.
-			if( Stage == 0 )
+			if( Page == 0 )
 			{
 				ButtonSkip.SetActive( true );
 				ButtonNext.SetActive( true );
 				ButtonGotIt.SetActive( false );
 			}
-			else if( Stage == 1 )
+			else if( Page == 1 )
 			{
 				ButtonSkip.SetActive( true );
 				ButtonNext.SetActive( true );
 				ButtonGotIt.SetActive( false );
 			}
-			else if( Stage == 2 )
+			else if( Page == 2 )
 			{
 				ButtonSkip.SetActive( false );
 				ButtonNext.SetActive( false );
@@ -73,7 +73,7 @@ namespace BE
 		public void OnButtonNext( )
 		{
 			BEAudioManager.SoundPlay( 6 );
-			SetStage( Stage + 1 );
+			SetPage( Page + 1 );
 		}
 		
 		public void OnButtonGotIt( )
@@ -110,7 +110,7 @@ namespace BE
 			gameObject.SetActive( true );
 			SceneGame.isModalShow = true;
 
-			SetStage( 0 );
+			SetPage( 0 );
 
 			BETween.scale( Dialog.gameObject, 0.2f, new Vector3( 0.7f, 0.7f, 0.7f ), new Vector3( 1.0f, 1.0f, 1.0f ) ).method = BETweenMethod.easeOutBack;
 		}
