@@ -151,11 +151,11 @@ namespace BE
 			Buttons.Add( circle );
 			// Each listener captures the index at add time. The ids stay valid until Reset
 			// destroys every button.
-			int tempInt = Buttons.Count - 1;
+			int id = Buttons.Count - 1;
 
 			Button button = go.GetComponent<Button>( );
 			button.onClick.RemoveAllListeners( );
-			button.onClick.AddListener( ( ) => ButtonClicked( tempInt ) );
+			button.onClick.AddListener( ( ) => ButtonClicked( id ) );
 
 			return circle;
 		}
@@ -344,11 +344,11 @@ namespace BE
 					}
 					else
 					{
-						int tmpInt = i;
+						int typeId = i;
 						TowerType towerType = TDDatabase.GetTowerType( i );
 						AddButton( clickAngle, towerType.Defs[0].BuildPrice, 0, towerType.Icon, ( ) =>
 						{
-							BEBuildRoot.instance.TurretAdd( tmpInt );
+							BEBuildRoot.instance.TurretAdd( typeId );
 						} );
 					}
 				}
